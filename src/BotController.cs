@@ -123,7 +123,7 @@ public class BotController : MonoBehaviour
 
 	private void Update()
 	{
-		if (gm.gameState != GameState.PLAY) return;
+		if (gm.gameState != GameState.Game) return;
 		if (!isded)
 		{
 			if (healthCurrent > 0)
