@@ -101,20 +101,19 @@ public class BotController : MonoBehaviour
 		
 		if (state == ARUN)
 		{
-
+			anim.Play(strAnimRun);
 			return;
 		}
 		
 		if (state == AWALK )
 		{
-
+			anim.Play(strAnimWalk);
 			return;
 		}
 		
 		if (state == AATTACK) 
 		{
-			
-
+			anim.Play(strAnimAttack);
 			return;
 		}
 
@@ -165,10 +164,9 @@ public class BotController : MonoBehaviour
 
 				if (Time.frameCount % 12 == 0)
 				{
-					// Random.Range with ints excludes the upper bound, giving 1..79, so 0 never
-					// comes up and only 1 and 2 change state, roughly one roll in 40 every 12
-					// frames.
-					tmp_s = Random.Range(1, 80);
+					// Random.Range with ints excludes the upper bound, giving 0..79: 0 idles, 1
+					// runs and 2 walks, roughly one roll in 27 every 12 frames.
+					tmp_s = Random.Range(0, 80);
 					if (tmp_s == 0)
 					{
 						ChangeState(AIDLE);
@@ -336,7 +334,7 @@ public class BotController : MonoBehaviour
 					}
 
 					sndDeath.Play();
-					anim.Play(strAnimWalk);
+					anim.Play(strAnimDeath);
 					transform.rotation = Quaternion.Euler(trThis.position.x, trThis.position.y, 180f);
 					plc.gameObject.GetComponent<MissionManager>().killCurrent++;
 				}

@@ -353,8 +353,8 @@ public class PlayerController : MonoBehaviour {
     bool isJump;
     public void PlayerJump()
     {
-        // inair is never set here, so jump gating depends on whatever else writes it.
-        if (!inair)
+        // A jump can start only once the last one has ended, when AnimUpdate clears isJump.
+        if (!isJump)
         {
             isJump = true;
             jumpf = 0.8f;
@@ -1207,8 +1207,7 @@ public class PlayerController : MonoBehaviour {
 
         }
 
-        // The speed boost countdown runs twice per frame, so a 5 second sprint ends after about
-        // 2.5 seconds.
+        // The speed boost counts down once per frame, so a 5 second sprint lasts 5 seconds.
         if(speedTimer > 0)
         {
             speedTimer -= Time.deltaTime;
@@ -1216,14 +1215,6 @@ public class PlayerController : MonoBehaviour {
         {
             speedFocus = 1f;
             speedTimer = 0;
-        }
-        if(speedTimer > 0)
-        {
-            speedTimer -= Time.deltaTime;
-        }else
-        {
-            speedTimer = 0;
-            speedFocus = 1f;
         }
         
 
