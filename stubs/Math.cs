@@ -42,9 +42,7 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
 		// As in Unity, two vectors are equal when they differ by less than 1e-5.
@@ -167,8 +165,6 @@ namespace UnityEngine
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
 		public static Color green => new Color(0, 1, 0, 1);
-
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
 	public static class Mathf
