@@ -335,7 +335,7 @@ public class BotController : MonoBehaviour
 
 					sndDeath.Play();
 					anim.Play(strAnimDeath);
-					transform.rotation = Quaternion.Euler(trThis.position.x, trThis.position.y, 180f);
+					transform.rotation = Quaternion.Euler(trThis.rotation.eulerAngles.x, trThis.rotation.eulerAngles.y, 180f);
 					plc.gameObject.GetComponent<MissionManager>().killCurrent++;
 				}
 			}

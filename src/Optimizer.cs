@@ -35,7 +35,7 @@ public class Optimizer : MonoBehaviour
 
 	private void Update ()
 	{
-		if (on )
+		if (on && g.Length > 0)
 		{
 			// Only steps objects are checked per frame, walking round the list, so a full pass
 			// over n objects takes about n divided by steps frames.
