@@ -103,7 +103,7 @@ public class BotTests
 		Vector3 forward = boar.transform.forward;
 		boar.healthCurrent = 0;
 		Assert.Contains("[sound] soundBoarDeath", PlayerTests.Output(Scene.Step));
-		Assert.True((boar.transform.forward - forward).sqrMagnitude < 1e-6f, "the corpse keeps its heading");
+		Assert.Equal(forward, boar.transform.forward);
 		Assert.Equal(-1f, (boar.transform.rotation * Vector3.up).y, 3);
 		Assert.Equal(1, s.plc.currentBoar);
 		Assert.Equal(35, s.gm.playerInfo.XP);
