@@ -34,8 +34,8 @@ public class BotController : MonoBehaviour
 	private Vector3 tv;
 	private Quaternion tq;
 	private bool fly;
-	private float ddd;
-	private float dddxy;
+	private float sqrDistToPlayer;
+	private float sqrGroundDistToPlayer;
 	public bool iNeed;
 	private Transform trPlayer;
 	private Transform trThis;
@@ -45,7 +45,7 @@ public class BotController : MonoBehaviour
 	/// </summary>
 	const int DISTTODESTROYSQR = 14400;
 	
-	int tmp_s;
+	int roll;
 
 	
 	float timeAttack;
@@ -166,16 +166,16 @@ public class BotController : MonoBehaviour
 				{
 					// Random.Range with ints excludes the upper bound, giving 0..79: 0 idles, 1
 					// runs and 2 walks, roughly one roll in 27 every 12 frames.
-					tmp_s = Random.Range(0, 80);
-					if (tmp_s == 0)
+					roll = Random.Range(0, 80);
+					if (roll == 0)
 					{
 						ChangeState(AIDLE);
 					}
-					else if (tmp_s == 1)
+					else if (roll == 1)
 					{
 						ChangeState(ARUN);
 					}
-					else if (tmp_s == 2)
+					else if (roll == 2)
 					{
 						ChangeState(AWALK);
 					}
@@ -183,13 +183,13 @@ public class BotController : MonoBehaviour
 
 				if (gameObject.CompareTag("Animal"))
 				{
-					ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+					sqrDistToPlayer = (trThis.position - trPlayer.position).sqrMagnitude;
 					// Height is dropped here so that despawning depends only on ground distance,
-					// while ddd above keeps it for follow and attack.
-					dddxy = (new Vector3(trThis.position.x, 0, trThis.position.z) -
-					         new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
+					// while sqrDistToPlayer above keeps it for follow and attack.
+					sqrGroundDistToPlayer = (new Vector3(trThis.position.x, 0, trThis.position.z) -
+					                         new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
 
-					if (dddxy > DISTTODESTROYSQR)
+					if (sqrGroundDistToPlayer > DISTTODESTROYSQR)
 					{
 						// Objects flagged iNeed are kept however far away they are.
 						if (!iNeed)
@@ -198,7 +198,7 @@ public class BotController : MonoBehaviour
 						}
 					}
 
-					if (ddd < distToFollow)
+					if (sqrDistToPlayer < distToFollow)
 					{
 						
 						// Chase only when roughly level with the player, within 1.6 units of
@@ -225,7 +225,7 @@ public class BotController : MonoBehaviour
 
 							// Comparing squared distances: 0.75 of the squared range is about 0.87
 							// of the real attack range.
-							if (ddd < distToAttack * .75)
+							if (sqrDistToPlayer < distToAttack * .75)
 							{
 								ChangeState(AATTACK);
 							}
@@ -235,9 +235,9 @@ public class BotController : MonoBehaviour
 							// seconds, so damage lands at most once per 1.5 seconds.
 							if (timeAttack <= 0f)
 							{
-								tmp_s = 0;
+								roll = 0;
 
-								if (tmp_s == 0)
+								if (roll == 0)
 								{
 									if ((transform.position - trPlayer.position).sqrMagnitude < distToAttack)
 									{
@@ -248,16 +248,16 @@ public class BotController : MonoBehaviour
 										ChangeState(AATTACK);
 									}
 								}
-								else if (tmp_s == 1)
+								else if (roll == 1)
 								{
-									if (ddd < distToAttack * 2)
+									if (sqrDistToPlayer < distToAttack * 2)
 									{
 										ChangeState(AWALK);
 									}
 								}
 
 
-								if (ddd > distToAttack * 2)
+								if (sqrDistToPlayer > distToAttack * 2)
 								{
 									ChangeState(ARUN);
 								}
@@ -271,7 +271,7 @@ public class BotController : MonoBehaviour
 
 							// Slowing to a quarter speed near the player keeps the animal from
 							// running through them while attacking.
-							if (ddd < distToAttack * .75)
+							if (sqrDistToPlayer < distToAttack * .75)
 							{
 								runSpeed = speedAnimal / 4;
 							}
@@ -290,9 +290,9 @@ public class BotController : MonoBehaviour
 				}
 				else if (gameObject.CompareTag("food"))
 				{
-					ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+					sqrDistToPlayer = (trThis.position - trPlayer.position).sqrMagnitude;
 					// Food uses a full 3D squared distance; 9000 is about 95 units.
-					if (ddd > 9000)
+					if (sqrDistToPlayer > 9000)
 					{
 						if (!iNeed)
 						{
