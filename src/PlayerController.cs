@@ -357,7 +357,7 @@ public class PlayerController : MonoBehaviour {
         if (!isJump)
         {
             isJump = true;
-            jumpf = 0.8f;
+            jumpf = jumptimer;
             SoundPlay("soundJump");
             // Launch direction is from the player towards trJump, so the jump arc follows where
             // that marker sits.
@@ -1220,10 +1220,10 @@ public class PlayerController : MonoBehaviour {
 
         // Bars are filled before clamping, so overfilled stats show at most one frame later as
         // full.
-        barHealth.fillAmount = ((float)healthCurrent) / ((float)healthMax);
-        barEnergy.fillAmount = ((float)energyCurrent) / ((float)energyMax);
-        barFood.fillAmount = ((float)foodCurrent) / ((float)foodMax);
-        barWater.fillAmount = ((float)waterCurrent) / ((float)waterMax);
+        barHealth.fillAmount = (float)healthCurrent / healthMax;
+        barEnergy.fillAmount = (float)energyCurrent / energyMax;
+        barFood.fillAmount = (float)foodCurrent / foodMax;
+        barWater.fillAmount = (float)waterCurrent / waterMax;
         if (healthCurrent > healthMax)
         {
             healthCurrent = healthMax;
