@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs of the bots and of what the player meets, each played on the example's scene.
+/// What the bots do and what the player meets, each played on the example's scene.
 /// </summary>
 public class BotTests
 {

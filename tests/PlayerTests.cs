@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The player's jobs, each played on the example's scene as the program plays it.
+/// What the player does, each played on the example's scene as the program plays it.
 /// </summary>
 public class PlayerTests
 {
